@@ -1,0 +1,4 @@
+namespace DorvoVan.Game
+{
+    delegate void DiscreatingEventHandler();
+}

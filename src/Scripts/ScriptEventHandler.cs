@@ -1,0 +1,4 @@
+namespace DorvoVan.Game.Scripts
+{
+    delegate void ScriptEventHandler(Script sendScript);
+}

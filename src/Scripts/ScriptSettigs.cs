@@ -1,0 +1,7 @@
+namespace DorvoVan.Game.Scripts
+{
+    static class ScriptSettigs
+    {
+        public static string[] separator = new string[] { "," };        
+    }
+}
