@@ -7,7 +7,7 @@ namespace DorvoVan.Game
         string name;
         IGameObject parent;
         IGameObject[] childs;
-        IScriptReader reader;
+        protected IScriptReader reader;
 
         public string Name { get { return name; } }
 
@@ -15,10 +15,15 @@ namespace DorvoVan.Game
         public event ScriptEventHandler ChildScriptSend;
         public event DiscreatingEventHandler Discreating;
 
-        public GameObject() 
+        public GameObject(string name, IGameObject parent) 
         {
+            this.name = name;
+            this.parent = parent;
             MakeReader();
             RegisterReaderEventHandler();
+
+            if (parent != null)
+                RegisterParentEventHandler();
         }
 
         void RegisterReaderEventHandler() 
@@ -50,12 +55,18 @@ namespace DorvoVan.Game
                 DisRegisterParentEventHandler();
         }
 
+        public void CatchScript(Script sendScript)
+        {
+            ScriptCatch(sendScript);
+        }
+
         protected abstract void MakeReader();
 
         #region Вызов событий
         void reader_ScriptSend(Script sendScript)
         {
-            ChildScriptSend(sendScript);
+            if (ChildScriptSend != null)
+                ChildScriptSend(sendScript);
         }
 
         void parent_ChildScriptSend(Script sendScript)

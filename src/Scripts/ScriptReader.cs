@@ -13,6 +13,8 @@ namespace DorvoVan.Game.Scripts
         {
             this.owner = owner;
             sender = new ScriptSender(this, owner);
+            RegisterOwnerEventHandler();
+            RegisterSeaderEventHandler();
         }
 
         void RegisterOwnerEventHandler()
