@@ -46,7 +46,7 @@ namespace DorvoVan.Game
             parent.ChildScriptSend -= new ScriptEventHandler(parent_ChildScriptSend);
         }
 
-        void Discreate() 
+        public void Discreate() 
         {
             Discreating();
             DisregisterSenderEventHandler();

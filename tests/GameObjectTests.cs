@@ -69,5 +69,14 @@ namespace DorvoVan.Game.Tests
             Assert.Empty(translated);
         }
 
+        [Fact]
+        public void DiscreatedObjectHasLeftTheTree()
+        {
+            hero.Discreate();
+            Send("world,hero", "walk");
+            Send("world,hero,sword", "swing");
+            Send("world,orc", "growl");
+            Assert.Equal(new string[] { "orc: growl" }, translated);
+        }
     }
 }

@@ -31,7 +31,8 @@ namespace DorvoVan.Game.Scripts
 
         void Discreate() 
         {
-            Discreating();
+            if (Discreating != null)
+                Discreating();
             DisregisterReaderEventHandler();          
         }
 
