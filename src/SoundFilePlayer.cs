@@ -51,7 +51,7 @@ namespace DorvoVan.Game
             int headerSize;
             SoundFilePlayer sfPlayer;
 
-            public SoundStream(string path, SoundFilePlayer sfPlayer) : base(path, System.IO.FileMode.Open)
+            public SoundStream(string path, SoundFilePlayer sfPlayer) : base(path, System.IO.FileMode.Open, System.IO.FileAccess.Read)
             {
                 this.path = path;
                 ptr = 0;
@@ -98,7 +98,7 @@ namespace DorvoVan.Game
                     base.Read(array, headerSize, (int)(ptr - headerSize));
                 }
                 else
-                    base.Read(array, offset, count);
+                    return base.Read(array, offset, count);
                 return 0;
             }
 

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace DorvoVan.Game.Tests
+{
+    public class SoundFilePlayerTests : IDisposable
+    {
+        string output = Path.GetTempFileName();
+        string wav = Path.GetTempFileName();
+
+        public SoundFilePlayerTests()
+        {
+            Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "asound.conf"));
+            Environment.SetEnvironmentVariable("SOUND_OUT", output);
+            WriteWav(wav, false);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(output);
+            File.Delete(wav);
+        }
+
+        static void WriteWav(string path, bool reversed)
+        {
+            using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+            {
+                writer.Write("RIFF".ToCharArray());
+                writer.Write(36 + 32000);
+                writer.Write("WAVEfmt ".ToCharArray());
+                writer.Write(16);
+                writer.Write((short)1);
+                writer.Write((short)1);
+                writer.Write(8000);
+                writer.Write(16000);
+                writer.Write((short)2);
+                writer.Write((short)16);
+                writer.Write("data".ToCharArray());
+                writer.Write(32000);
+                for (int i = 0; i < 16000; i++)
+                    writer.Write((short)(reversed ? 15999 - i : i));
+            }
+        }
+
+        short Heard()
+        {
+            long length = 0;
+            for (int wait = 0; wait < 20 && (length == 0 || length != new FileInfo(output).Length); wait++)
+            {
+                length = new FileInfo(output).Length;
+                Thread.Sleep(500);
+            }
+            byte[] bytes = File.ReadAllBytes(output);
+            File.WriteAllBytes(output, new byte[0]);
+            short[] samples = new short[bytes.Length / 2];
+            Buffer.BlockCopy(bytes, 0, samples, 0, bytes.Length);
+            Assert.True(samples.Length >= 8000, samples.Length + " samples heard");
+            for (int i = 0; i < samples.Length; i++)
+                Assert.Equal((samples[0] + i) % 16000, samples[i]);
+            return samples[0];
+        }
+
+        [Fact]
+        public void PlayPlaysTheFileFromItsStart()
+        {
+            SoundFilePlayer player = new SoundFilePlayer(wav);
+            SoundFilePlayer second = new SoundFilePlayer(wav);
+            player.Play();
+            Assert.Equal(0, Heard());
+            second.Play();
+            Assert.Equal(0, Heard());
+        }
+    }
+}
