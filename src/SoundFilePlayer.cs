@@ -19,6 +19,7 @@ namespace DorvoVan.Game
             }
         }
 
+        private event EventHandler PlayerPlay;
         private event EventHandler PlayerSuspend;
         private event EventHandler PlayerStop;
 
@@ -32,9 +33,16 @@ namespace DorvoVan.Game
             player = new SoundPlayer(stream);
         }
 
-        public void Play() { player.Play(); }
-        public void Stop() { player.Stop(); PlayerStop(this, new EventArgs()); }
-        public void Suspend() { player.Stop(); PlayerSuspend(this, new EventArgs()); }
+        public void Play() { player.Play(); if (PlayerPlay != null) PlayerPlay(this, new EventArgs()); }
+        public void Stop() { player.Stop(); PlayerStop(this, new EventArgs()); Reload(); }
+        public void Suspend() { player.Stop(); PlayerSuspend(this, new EventArgs()); Reload(); }
+
+        void Reload()
+        {
+            stream.Position = 0;
+            player.Stream = null;
+            player.Stream = stream;
+        }
 
         void Discreate()
         {
@@ -49,6 +57,8 @@ namespace DorvoVan.Game
             string path;
             long ptr;
             int headerSize;
+            DateTime playTime;
+            bool played;
             SoundFilePlayer sfPlayer;
 
             public SoundStream(string path, SoundFilePlayer sfPlayer) : base(path, System.IO.FileMode.Open, System.IO.FileAccess.Read)
@@ -93,17 +103,31 @@ namespace DorvoVan.Game
                 headerSize = GetHeaderSize();
                 if (ptr > headerSize)
                 {
-                    base.Read(array, 0, headerSize);
-                    base.Read(array, (int)ptr, (int)(count - ptr));
-                    base.Read(array, headerSize, (int)(ptr - headerSize));
+                    long[] from = { 0, ptr, headerSize };
+                    long[] to = { headerSize, Length, ptr };
+                    long position = Position;
+                    long begin = 0;
+                    int read = 0;
+                    for (int i = 0; i < 3; i++)
+                    {
+                        long end = begin + to[i] - from[i];
+                        if (position + read < end && read < count)
+                        {
+                            Position = from[i] + position + read - begin;
+                            read += base.Read(array, offset + read, (int)Math.Min(end - position - read, count - read));
+                        }
+                        begin = end;
+                    }
+                    Position = position + read;
+                    return read;
                 }
                 else
                     return base.Read(array, offset, count);
-                return 0;
             }
 
             void RegistersfPlayerEventHandler()
             {
+                sfPlayer.PlayerPlay += new EventHandler(sfPlayer_PlayerPlay);
                 sfPlayer.PlayerStop += new EventHandler(sfPlayer_PlayerStop);
                 sfPlayer.PlayerSuspend += new EventHandler(sfPlayer_PlayerSuspend);
                 sfPlayer.Discreating += new DiscreatingEventHandler(sfPlayer_Discreating);
@@ -111,6 +135,7 @@ namespace DorvoVan.Game
 
             void DisregistersfPlayerEventHandler()
             {
+                sfPlayer.PlayerPlay -= new EventHandler(sfPlayer_PlayerPlay);
                 sfPlayer.PlayerStop -= new EventHandler(sfPlayer_PlayerStop);
                 sfPlayer.PlayerSuspend -= new EventHandler(sfPlayer_PlayerSuspend);
                 sfPlayer.Discreating -= new DiscreatingEventHandler(sfPlayer_Discreating);
@@ -121,8 +146,22 @@ namespace DorvoVan.Game
                 base.Dispose(disposing);
             }
 
-            void sfPlayer_PlayerStop(object sender, EventArgs e) { ptr = 0; }
-            void sfPlayer_PlayerSuspend(object sender, EventArgs e) { ptr = Position; }
+            void sfPlayer_PlayerPlay(object sender, EventArgs e) { playTime = DateTime.Now; played = true; }
+            void sfPlayer_PlayerStop(object sender, EventArgs e) { ptr = 0; played = false; }
+            void sfPlayer_PlayerSuspend(object sender, EventArgs e)
+            {
+                if (played)
+                {
+                    byte[] format = new byte[6];
+                    Position = 28;
+                    base.Read(format, 0, 6);
+                    int blockAlign = BitConverter.ToInt16(format, 4);
+                    long reached = (long)((DateTime.Now - playTime).TotalSeconds * BitConverter.ToInt32(format, 0)) / blockAlign * blockAlign;
+                    headerSize = GetHeaderSize();
+                    ptr = headerSize + (Math.Max(ptr - headerSize, 0) + reached) % (Length - headerSize);
+                }
+                played = false;
+            }
 
             void sfPlayer_Discreating() { DisregistersfPlayerEventHandler(); }
         }

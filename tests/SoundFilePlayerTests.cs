@@ -44,6 +44,14 @@ namespace DorvoVan.Game.Tests
             }
         }
 
+        // Mono closes a player's old device only when it is collected, and the device then writes the rest
+        // of its play into the file it opened: each play gets a new file, so that nothing reaches a later one.
+        void Silence()
+        {
+            File.Delete(output);
+            File.WriteAllBytes(output, new byte[0]);
+        }
+
         short Heard()
         {
             long length = 0;
@@ -53,7 +61,7 @@ namespace DorvoVan.Game.Tests
                 Thread.Sleep(500);
             }
             byte[] bytes = File.ReadAllBytes(output);
-            File.WriteAllBytes(output, new byte[0]);
+            Silence();
             short[] samples = new short[bytes.Length / 2];
             Buffer.BlockCopy(bytes, 0, samples, 0, bytes.Length);
             Assert.True(samples.Length >= 8000, samples.Length + " samples heard");
@@ -70,6 +78,27 @@ namespace DorvoVan.Game.Tests
             player.Play();
             Assert.Equal(0, Heard());
             second.Play();
+            Assert.Equal(0, Heard());
+        }
+
+        [Fact]
+        public void SuspendGoesOnWhereItWasAndStopStartsOver()
+        {
+            SoundFilePlayer player = new SoundFilePlayer(wav);
+            player.Play();
+            Thread.Sleep(500);
+            Silence();
+            player.Suspend();
+            player.Play();
+            Thread.Sleep(300);
+            player.Suspend();
+            player.Suspend();
+            short resumed = Heard();
+            Assert.InRange(resumed, 4000, 12000);
+            player.Play();
+            Assert.InRange(Heard() - resumed, 2400, 4000);
+            player.Stop();
+            player.Play();
             Assert.Equal(0, Heard());
         }
     }
