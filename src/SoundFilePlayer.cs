@@ -7,7 +7,7 @@ namespace DorvoVan.Game
     {
         SoundPlayer player;
         SoundStream stream;
-        string FilePath
+        public string FilePath
         {
             set
             {
@@ -16,6 +16,7 @@ namespace DorvoVan.Game
                 if (stream != null)
                     stream.Dispose();
                 stream = new SoundStream(value, this);
+                player.Stream = stream;
             }
         }
 
@@ -29,13 +30,14 @@ namespace DorvoVan.Game
         public SoundFilePlayer() : this("") { }
         public SoundFilePlayer(string soundLocation)
         {
-            stream = new SoundStream(soundLocation, this);
+            if (soundLocation != "")
+                stream = new SoundStream(soundLocation, this);
             player = new SoundPlayer(stream);
         }
 
         public void Play() { player.Play(); if (PlayerPlay != null) PlayerPlay(this, new EventArgs()); }
-        public void Stop() { player.Stop(); PlayerStop(this, new EventArgs()); Reload(); }
-        public void Suspend() { player.Stop(); PlayerSuspend(this, new EventArgs()); Reload(); }
+        public void Stop() { if (stream == null) return; player.Stop(); PlayerStop(this, new EventArgs()); Reload(); }
+        public void Suspend() { if (stream == null) return; player.Stop(); PlayerSuspend(this, new EventArgs()); Reload(); }
 
         void Reload()
         {
@@ -44,12 +46,14 @@ namespace DorvoVan.Game
             player.Stream = stream;
         }
 
-        void Discreate()
+        public void Discreate()
         {
             player.Stop();
-            Discreating();
+            if (Discreating != null)
+                Discreating();
             player.Dispose();
-            stream.Dispose();
+            if (stream != null)
+                stream.Dispose();
         }
 
         class SoundStream : System.IO.FileStream
@@ -143,6 +147,7 @@ namespace DorvoVan.Game
 
             protected override void Dispose(bool disposing)
             {
+                DisregistersfPlayerEventHandler();
                 base.Dispose(disposing);
             }
 

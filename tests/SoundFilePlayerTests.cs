@@ -9,21 +9,24 @@ namespace DorvoVan.Game.Tests
     {
         string output = Path.GetTempFileName();
         string wav = Path.GetTempFileName();
+        string other = Path.GetTempFileName();
 
         public SoundFilePlayerTests()
         {
             Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "asound.conf"));
             Environment.SetEnvironmentVariable("SOUND_OUT", output);
-            WriteWav(wav, false);
+            WriteWav(wav, 0);
+            WriteWav(other, 8000);
         }
 
         public void Dispose()
         {
             File.Delete(output);
             File.Delete(wav);
+            File.Delete(other);
         }
 
-        static void WriteWav(string path, bool reversed)
+        static void WriteWav(string path, int first)
         {
             using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
             {
@@ -40,7 +43,7 @@ namespace DorvoVan.Game.Tests
                 writer.Write("data".ToCharArray());
                 writer.Write(32000);
                 for (int i = 0; i < 16000; i++)
-                    writer.Write((short)(reversed ? 15999 - i : i));
+                    writer.Write((short)((first + i) % 16000));
             }
         }
 
@@ -100,6 +103,29 @@ namespace DorvoVan.Game.Tests
             player.Stop();
             player.Play();
             Assert.Equal(0, Heard());
+        }
+
+        [Fact]
+        public void PlayerWithoutFileIsGivenOneLater()
+        {
+            SoundFilePlayer player = new SoundFilePlayer();
+            player.Stop();
+            player.Suspend();
+            player.FilePath = wav;
+            player.Play();
+            Assert.Equal(0, Heard());
+            player.FilePath = other;
+            player.Suspend();
+            player.Play();
+            Assert.Equal(8000, Heard());
+        }
+
+        [Fact]
+        public void DiscreateReleasesTheFile()
+        {
+            new SoundFilePlayer(wav).Discreate();
+            File.Open(wav, FileMode.Open, FileAccess.Read, FileShare.None).Close();
+            new SoundFilePlayer().Discreate();
         }
     }
 }
