@@ -31,7 +31,7 @@ namespace DorvoVan.Game
             reader.ScriptSend += new ScriptEventHandler(reader_ScriptSend);
         }
 
-        void DisregisterSenderEventHandler() 
+        void DisregisterReaderEventHandler() 
         {
             reader.ScriptSend -= new ScriptEventHandler(reader_ScriptSend);
         }
@@ -49,7 +49,7 @@ namespace DorvoVan.Game
         public void Discreate() 
         {
             Discreating();
-            DisregisterSenderEventHandler();
+            DisregisterReaderEventHandler();
 
             if(parent != null)
                 DisRegisterParentEventHandler();
